@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Model
+{
+	public enum ArenaType
+	{
+		CIRCLE,
+		TRIANGLE,
+		SQUARE,
+		RECTANGLE,
+		OCTAGON
+	}
+}

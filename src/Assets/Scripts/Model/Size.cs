@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Model
+{
+	public enum Size
+	{
+		SMALL,
+		MEDIUM,
+		LARGE
+	}
+}
