@@ -19,6 +19,7 @@ public class RuleTests
 	[InlineData(ArenaType.TRIANGLE, Size.MEDIUM, 0.5f, 0.2f, 17.5f, 9f)]
 	[InlineData(ArenaType.TRIANGLE, Size.LARGE, 0.5f, 0.1f, 26.83f, 6f)]
 	[InlineData(ArenaType.CIRCLE, Size.LARGE, 3f, 4f, 31.8f, 42.4f)]
+	[InlineData(ArenaType.OCTAGON, Size.SMALL, 1f, 0f, 26f, 0f)]
 	public void GetCueLocation_puts_each_cue_on_its_wall(ArenaType type, Size size, float x, float y, float worldX, float worldZ)
 	{
 		PlaneLocation location = ArenaBounds.GetArenaBounds(type, size).GetCueLocation(x, y);
@@ -88,5 +89,12 @@ public class RuleTests
 		JsonElement trial = root.GetProperty("results")[0];
 		Assert.Equal("[[1,2],[4,6,2]]", JsonSerializer.Serialize(trial.GetProperty("points")));
 		Assert.Equal((true, 12.5f, 5f), (trial.GetProperty("goal_found").GetBoolean(), trial.GetProperty("duration").GetSingle(), trial.GetProperty("path_length").GetSingle()));
+	}
+
+	[Fact]
+	public void GetResultsJSON_path_length_joins_points_at_the_origin()
+	{
+		JsonElement root = Results(new UserTracking(0, 0), new UserTracking(3, 4), new UserTracking(0, 0), new UserTracking(3, 4));
+		Assert.Equal(15f, root.GetProperty("results")[0].GetProperty("path_length").GetSingle());
 	}
 }

@@ -49,8 +49,8 @@ namespace Assets.Scripts.Model
 			info += "CueYLocation: " + CueYLocation + "\n";
 			Debug.Log (info);
 			Debug.Log ("here");
-			if (arenaType == ArenaType.CIRCLE) {
-				// Circle cue radius by size: 26, 40 or 53.
+			if (arenaType == ArenaType.CIRCLE || arenaType == ArenaType.OCTAGON) {
+				// Circle and octagon cue radius by size: 26, 40 or 53.
 				Radius = 26;
 				if (size == Size.MEDIUM) {
 					Radius = 40;
@@ -77,7 +77,7 @@ namespace Assets.Scripts.Model
 		private float CueXLocation { get; set; }
 
 		private float CueYLocation { get; set; }
-		//for circle and square
+		//for circle and octagon
 		private float Radius { get; set; }
 
 		public PlaneLocation GetCueLocation(float x, float y)

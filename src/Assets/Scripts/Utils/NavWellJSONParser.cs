@@ -146,7 +146,7 @@ namespace Assets.Scripts.Utils
 
                 float totalLength = 0;
 
-                Vector3 oldPoint = Vector3.zero;
+                Vector3? oldPoint = null;
 
                 var pointsJSON = new JSONObject(JSONObject.Type.ARRAY);
 
@@ -166,12 +166,10 @@ namespace Assets.Scripts.Utils
                     pointsJSON.Add(pointJSON);
 
                     var newPoint = new Vector3(point.X, 0, point.Y);
-                    // Vector3.zero doubles as "no previous point", so a point exactly at the
-                    // origin is not joined to the next one: for (0,0),(3,4),(0,0),(3,4) the length
-                    // is 5 + 5 = 10 rather than 15, skipping both segments that end at the origin.
-                    if (oldPoint != Vector3.zero)
+                    // Every point but the first is joined to the one before it, the origin included.
+                    if (oldPoint != null)
                     {
-                        totalLength += Vector3.Distance(oldPoint, newPoint);
+                        totalLength += Vector3.Distance(oldPoint.Value, newPoint);
                     }
                     oldPoint = newPoint;
                 }
