@@ -271,6 +271,10 @@ public class ExperimentManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			Application.Quit();
+		}
+
 
 		// Both accumulators run every frame whatever the status. The trial duration is reset only
 		// when a trial starts.

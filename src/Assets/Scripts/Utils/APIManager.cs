@@ -7,7 +7,7 @@ namespace Assets.Scripts.Utils
 
         private APIManager()
         {
-            baseURL = "http://203.0.113.8:4242/api/v1/";
+            baseURL = System.Environment.GetEnvironmentVariable("API_BASE_URL") ?? "http://203.0.113.8:4242/api/v1/";
         }
 
         /// <summary>
