@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 public class JSONObject
 {
-	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
+	public enum Type { OBJECT, ARRAY }
 
 	readonly JsonNode node;
 

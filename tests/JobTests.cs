@@ -108,11 +108,11 @@ public class JobTests
 	{
 		ToList();
 		Assert.Equal(new[] { "Lights in a circle", "Shapes on the walls" }, Engine.Find<Button>().Select(Player.Label));
-		Click("Shapes on the walls");
-		Assert.Equal("e2", Engine.Find<GameManager>()[0].SelectedExperiment.ID);
+		Click("Lights in a circle");
+		Assert.Equal("e1", Engine.Find<GameManager>()[0].SelectedExperiment.ID);
 		Assert.True(Shows("Participant Name: Ada Walker"));
-		Assert.True(Shows("Experiment: Shapes on the walls - Small square"));
-		Assert.True(Shows("Total Trials: 2"));
+		Assert.True(Shows("Experiment: Lights in a circle - Medium circle"));
+		Assert.True(Shows("Total Trials: 3"));
 		Click("Start");
 		Assert.True(Shows("Welcome Ada"));
 	}

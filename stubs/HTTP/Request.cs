@@ -11,8 +11,8 @@ namespace HTTP
 	{
 		static readonly HttpClient client = new HttpClient();
 
-		public string method;
-		public string uri;
+		readonly string method;
+		readonly string uri;
 		public string Text;
 		public RequestState state;
 		public Response response;
