@@ -31,6 +31,7 @@ namespace UnityEngine
 			inside.Clear();
 			pressed.Clear();
 			HasQuit = false;
+			nextScene = null;
 			Scenes[scene]();
 		}
 
