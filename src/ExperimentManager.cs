@@ -119,6 +119,8 @@ public class ExperimentManager : MonoBehaviour {
 		PlacePlatform ();
 		GenerateCues ();
 		SetStartingPosition ();
+		// StartPreTrial places the player and seeds the first trial's path again.
+		userTracking.Clear ();
 
 		// Set to -1 so the increment in StartPreTrial makes the first trial index 0.
 		currentTrial = -1;

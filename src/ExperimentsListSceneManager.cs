@@ -72,7 +72,9 @@ public class ExperimentsListSceneManager : MonoBehaviour {
 			Experiment currentExperiment = exp;
 			btnExpClicked.onClick.AddListener (()=>{
 				Debug.Log ("this was clicked " + currentExperiment.ID + " - " + currentExperiment.Name);
-				manager.SelectedExperiment = currentExperiment;
+				if (manager != null) {
+					manager.SelectedExperiment = currentExperiment;
+				}
 				Application.LoadLevel ("ExperimentSelectedScene");
 			});
 			// Parented first so the following localPosition is relative to the canvas.
