@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace HTTP
 {
@@ -50,6 +51,8 @@ namespace HTTP
 				response = new Response { status = 0, Text = "" };
 			}
 			state = RequestState.Done;
+			// A reply that came before the await checked for it carries on here at once, so the callback waits for a frame.
+			await Task.Yield();
 			callback(this);
 		}
 	}
