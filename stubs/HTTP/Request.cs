@@ -15,7 +15,6 @@ namespace HTTP
 		readonly string method;
 		readonly string uri;
 		public string Text;
-		public RequestState state;
 		public Response response;
 		readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
 
@@ -33,7 +32,6 @@ namespace HTTP
 		/// <summary>Any status reaches the callback as it is; a failed connection as status 0 with an empty Text.</summary>
 		public async void Send(Action<Request> callback)
 		{
-			state = RequestState.Waiting;
 			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(method.ToUpperInvariant()), uri);
 			if (Text != null) {
 				message.Content = new ByteArrayContent(Encoding.UTF8.GetBytes(Text));
@@ -45,12 +43,10 @@ namespace HTTP
 			}
 			try {
 				HttpResponseMessage answer = await client.SendAsync(message);
-				state = RequestState.Reading;
 				response = new Response { status = (int)answer.StatusCode, Text = await answer.Content.ReadAsStringAsync() };
 			} catch (HttpRequestException) {
 				response = new Response { status = 0, Text = "" };
 			}
-			state = RequestState.Done;
 			// A reply that came before the await checked for it carries on here at once, so the callback waits for a frame.
 			await Task.Yield();
 			callback(this);
