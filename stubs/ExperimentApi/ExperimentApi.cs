@@ -23,7 +23,7 @@ public static class ExperimentApi
 	}
 
 	/// <summary>Serves GET /api/v1/participant/{code} and POST /api/v1/experiment/{id}/results from the folder.</summary>
-	public static HttpListener Start(int port, string folder)
+	public static void Start(int port, string folder)
 	{
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -33,7 +33,6 @@ public static class ExperimentApi
 				Answer(await listener.GetContextAsync(), folder);
 			}
 		});
-		return listener;
 	}
 
 	static void Answer(HttpListenerContext context, string folder)
