@@ -24,9 +24,9 @@ public class ExperimentManager : MonoBehaviour {
 
 	Text infoText;
 
-	private Vector3 arenaSmallScale = new Vector3(6.0f, 1.0f, 6.0f);
-	private Vector3 arenaMediumScale = new Vector3(9.0f, 1.0f, 9.0f);
-	private Vector3 arenaLargeScale = new Vector3(12.0f, 1.0f, 12.0f);
+	private Vector3 arenaSmallScale = new Vector3(GlobalConfig.SMALL_SCALE, 1.0f, GlobalConfig.SMALL_SCALE);
+	private Vector3 arenaMediumScale = new Vector3(GlobalConfig.MEDIUM_SCALE, 1.0f, GlobalConfig.MEDIUM_SCALE);
+	private Vector3 arenaLargeScale = new Vector3(GlobalConfig.LARGE_SCALE, 1.0f, GlobalConfig.LARGE_SCALE);
 
 	/// <summary>
 	/// Countdown for the current state, in seconds. Every transition sets it afresh, and Update
@@ -394,7 +394,7 @@ public class ExperimentManager : MonoBehaviour {
 		characterController.enabled = false;
 		currentStatus = EXP_STATUS.TRIAL_TIMES_UP;
 		// Keeps "Trial ended" on screen for 10 seconds before the rest period starts.
-		currentTimer = 10;
+		currentTimer = GlobalConfig.TRIAL_TIMES_UP_INSTRUCTIONS_TIME;
 		SaveTrialResults (false);
 	}
 

@@ -51,11 +51,11 @@ namespace Assets.Scripts.Model
 			Debug.Log ("here");
 			if (arenaType == ArenaType.CIRCLE || arenaType == ArenaType.OCTAGON) {
 				// Circle and octagon cue radius by size: 26, 40 or 53.
-				Radius = 26;
+				Radius = GlobalConfig.RADIUS_SMALL_ARENA;
 				if (size == Size.MEDIUM) {
-					Radius = 40;
+					Radius = GlobalConfig.RADIUS_MEDIUM_ARENA;
 				} else if (size == Size.LARGE) {
-					Radius = 53;
+					Radius = GlobalConfig.RADIUS_LARGE_ARENA;
 				}
 			}
 		}
