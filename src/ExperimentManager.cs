@@ -264,7 +264,7 @@ public class ExperimentManager : MonoBehaviour {
 			break;
 		default :
 			break;
-		};
+		}
 
 		arenaType = experiment.Environment.ArenaType;
 		arena.SetActive(true);
@@ -390,7 +390,7 @@ public class ExperimentManager : MonoBehaviour {
 	void OnTrialTimesUp()
 	{
 		UICanvas.SetActive (true);
-		infoText.text = "Trial ended";;
+		infoText.text = "Trial ended";
 		characterController.enabled = false;
 		currentStatus = EXP_STATUS.TRIAL_TIMES_UP;
 		// Keeps "Trial ended" on screen for 10 seconds before the rest period starts.

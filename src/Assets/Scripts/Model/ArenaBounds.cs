@@ -174,8 +174,7 @@ namespace Assets.Scripts.Model
 		}
 
 		public static ArenaBounds GetArenaBounds (ArenaType arenaType, Size size) {
-			ArenaBounds bounds = new ArenaBounds (arenaType, size);
-			return bounds;
+			return new ArenaBounds (arenaType, size);
 		}
 	}
 }

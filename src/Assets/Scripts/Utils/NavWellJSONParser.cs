@@ -102,8 +102,7 @@ namespace Assets.Scripts.Utils
                         trial.Rest = (int)trialJSONValue["rest"].n;
                         trial.Duration = (int)trialJSONValue["duration"].n;
                         // start_position is read as [X, Z] on the floor plane.
-                        PlaneLocation pl = new PlaneLocation() { X = trialJSONValue["start_position"].list[0].n, Z = trialJSONValue["start_position"].list[1].n };
-                        trial.StartLocation = pl;
+                        trial.StartLocation = new PlaneLocation() { X = trialJSONValue["start_position"].list[0].n, Z = trialJSONValue["start_position"].list[1].n };
                         trial.isRetention = trialJSONValue["retention"].b;
 
                         // Absent "visible" leaves isVisible false.
@@ -130,9 +129,8 @@ namespace Assets.Scripts.Utils
             JSONObject j = new JSONObject();
 
             j.AddField("participant_id", participantID);
-            var thirdDimension = false;
 
-            j.AddField("third_dimension", thirdDimension);
+            j.AddField("third_dimension", false);
             j.AddField("coordinates_bound", coordinatesBounds);
 
             var resultsJSON = new JSONObject(JSONObject.Type.ARRAY);
