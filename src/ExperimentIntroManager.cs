@@ -10,7 +10,7 @@ public class ExperimentIntroManager : MonoBehaviour {
     public Text lbTrials;
     public Text lbCountdown;
 
-    private float coundDown = 15.0f;
+    private float countDown = 15.0f;
 
     // Use this for initialization
     void Start () {
@@ -49,21 +49,21 @@ public class ExperimentIntroManager : MonoBehaviour {
         lbName.text = "Welcome " + participant.FirstName;
         lbTrials.text = "The experiment consists of " + experiment.TotalTrials + " total trials";
         // The "0" format rounds to whole seconds, so 14.6 seconds left is shown as 15.
-        lbCountdown.text = "The experiment will start in " + coundDown.ToString("0") + " seconds";
+        lbCountdown.text = "The experiment will start in " + countDown.ToString("0") + " seconds";
     }
 
     // Update is called once per frame
     void Update () {
         // Subtracting frame time keeps the countdown in real seconds whatever the frame rate.
-        coundDown -= Time.deltaTime;
+        countDown -= Time.deltaTime;
 
-        lbCountdown.text = "The experiment will start in " + coundDown.ToString("0") + " seconds";
+        lbCountdown.text = "The experiment will start in " + countDown.ToString("0") + " seconds";
 
         // When the remaining time drops below zero it is clamped to zero and the square arena
         // scene is loaded.
-        if (coundDown < 0.0f)
+        if (countDown < 0.0f)
         {
-            coundDown = 0.0f;
+            countDown = 0.0f;
             Application.LoadLevel("SquareExperimentScene");
         }
 

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Model
 
 		public const float FLOOR_MARGIN_ERROR_MEDIUM = 3.0f;
 
-		public const float FLOOR_MARGIN_ERRIR_LARGE = 6.0f;
+		public const float FLOOR_MARGIN_ERROR_LARGE = 6.0f;
 
 		public const float RADIUS_SMALL_ARENA = 26;
 
