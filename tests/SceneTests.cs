@@ -12,12 +12,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs, through the scene builders and the engine's loop, with the API stand-in on loopback.</summary>
-public class JobTests
+/// <summary>The scenes, through the scene builders and the engine's loop, with the API stand-in on loopback.</summary>
+public class SceneTests
 {
 	static readonly string Folder = AppContext.BaseDirectory;
 
-	static JobTests()
+	static SceneTests()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
