@@ -118,9 +118,6 @@ public class ExperimentManager : MonoBehaviour {
 		ScaleArena ();
 		PlacePlatform ();
 		GenerateCues ();
-		SetStartingPosition ();
-		// StartPreTrial places the player and seeds the first trial's path again.
-		userTracking.Clear ();
 
 		// Set to -1 so the increment in StartPreTrial makes the first trial index 0.
 		currentTrial = -1;
